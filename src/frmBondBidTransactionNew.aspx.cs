@@ -2611,24 +2611,24 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
         {
             if (e.Row.RowType == DataControlRowType.DataRow)
             {
-                DateTime dt = Convert.ToDateTime(e.Row.Cells[6].Text);
+                DateTime dt = Convert.ToDateTime(e.Row.Cells[8].Text);
                 // This will give me date and time in string format
                 string date = dt.ToString();
                 DateTime temp;
                 string StrValue = date;
                 if (DateTime.TryParse(StrValue, out temp))
                 {
-                    e.Row.Cells[6].Text = temp.ToString("dd/MM/yyyy HH:mm:ss") + " AM";
+                    e.Row.Cells[8].Text = temp.ToString("dd/MM/yyyy HH:mm:ss") + " AM";
                 }
 
-                 dt = Convert.ToDateTime(e.Row.Cells[5].Text);
+                 dt = Convert.ToDateTime(e.Row.Cells[7].Text);
                 // This will give me date and time in string format
                  date = dt.ToString();
                 
                 StrValue = date;
                 if (DateTime.TryParse(StrValue, out temp))
                 {
-                    e.Row.Cells[5].Text = temp.ToString("dd/MM/yyyy HH:mm:ss") + " AM";
+                    e.Row.Cells[7].Text = temp.ToString("dd/MM/yyyy HH:mm:ss") + " AM";
                 }
             }
         }
