@@ -39,7 +39,8 @@ namespace FT.IPOBL
         }
 
         /// <summary>
-        /// Tables[0] the bond's categories open to the client type (nCategory -1 = all), Tables[1] the client type where mapped.
+        /// Tables[0] the bond's categories open to the client type (nCategory -1 = all), Tables[1] the client type's own row
+        /// (so that it stays selectable when the bond is not mapped to it).
         /// </summary>
         public GenericResponse GetClientTypeMappedListForBondsBid(string sBondCode, string sClientType, int nCategory)
         {
@@ -48,7 +49,7 @@ namespace FT.IPOBL
                 + " where b.sbondcode = @p0 and b.sclienttypecode = @p1 and (@p2 = -1 or b.nappcategorycode = @p2)";
             return DataAccess.GetResponse("ClientType.cs", "GetClientTypeMappedListForBondsBid", sConString,
                     "select distinct c.nappcategorycode, c.sappcategorydesc" + sMapping + " order by c.nappcategorycode;"
-                + " select distinct t.sclienttypecode, t.sclienttypename" + sMapping,
+                + " select sclienttypecode, sclienttypename from client_type where sclienttypecode = @p1",
                 sBondCode, sClientType ?? string.Empty, nCategory);
         }
     }

@@ -21,7 +21,7 @@ namespace BondBid.Tests
         public string Value(string sName)
         {
             Match objMatch = Regex.Match(Html, "<input[^>]*name=\"" + Regex.Escape(sName) + "\"[^>]*>");
-            return objMatch.Success ? Attribute(objMatch.Value, "value") : null;
+            return objMatch.Success ? Attribute(objMatch.Value, "value") ?? "" : null;
         }
 
         public string Text(string sId)
