@@ -28,7 +28,9 @@ namespace FT
         public void ShowCustomizedErrorMessage(string sMessage, Page objPage, Type objType)
         {
             nMessageCount++;
-            string sScript = "ShowCustomizedErrorMessage(\"" + HttpUtility.JavaScriptStringEncode(sMessage) + "\");";
+            string sScript = "(function (sMessage) { var objDiv = document.createElement('div'); objDiv.className = 'customErrorMessage';"
+                + " objDiv.innerHTML = sMessage; var objForm = document.forms[0]; objForm.insertBefore(objDiv, objForm.firstChild); })(\""
+                + HttpUtility.JavaScriptStringEncode(sMessage) + "\");";
             objPage.ClientScript.RegisterStartupScript(objType, "CustomizedErrorMessage" + nMessageCount, sScript, true);
         }
     }

@@ -60,7 +60,7 @@ namespace BondBid.Tests
         {
             get
             {
-                return string.Join("\n", Regex.Matches(Html, "ShowCustomizedErrorMessage\\(\"(.*?)\"\\);")
+                return string.Join("\n", Regex.Matches(Html, "'customErrorMessage'.*?\\}\\)\\(\"(.*?)\"\\);")
                     .Select(m => Regex.Unescape(m.Groups[1].Value)));
             }
         }
