@@ -56,6 +56,7 @@
             <td><uc:ClientIdSearch ID="ClientIdSearchUC" runat="server" /></td>
             <td><asp:Button ID="btnGo" runat="server" Text="Go" CausesValidation="false" OnClick="btnGo_Click" /></td>
             <td><asp:CheckBox ID="chkWalkinClient" runat="server" Text="Walk-in Client" AutoPostBack="true" OnCheckedChanged="WalkinClient_CheckChanged" /></td>
+            <td><uc:DPSearch ID="DPSearchUC" runat="server" /></td>
         </tr>
     </table>
     <table>
@@ -104,7 +105,7 @@
                 ID="txtBeneficiaryId_R" runat="server" Visible="false"></asp:TextBox></td>
             <td class="tdCaption"><%= strDPBenefLabel2 %></td>
             <td><asp:TextBox ID="txtDPId" runat="server" Enabled="false" Width="250px"></asp:TextBox><asp:DropDownList
-                ID="ddlDPId" runat="server"></asp:DropDownList><uc:DPSearch ID="DPSearchUC" runat="server" Visible="false" /></td>
+                ID="ddlDPId" runat="server"></asp:DropDownList></td>
         </tr>
         <tr>
             <td id="tdLblAvailAmt" runat="server" class="tdCaption">Available Amount (Rs.)</td>
