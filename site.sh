@@ -99,8 +99,12 @@ case "${1:-}" in
     test)
         trap stop EXIT
         start
-        CLIENT_URL="http://127.0.0.1:$CLIENT_PORT" ADMIN_URL="http://127.0.0.1:$ADMIN_PORT" SITE_ROOT="$ROOT" \
-            dotnet test tests/BondBid.Tests.csproj -nologo
+        set +e
+        CLIENT_URL="http://127.0.0.1:$CLIENT_PORT" ADMIN_URL="http://127.0.0.1:$ADMIN_PORT" \
+            dotnet test tests/BondBid.Tests.csproj -nologo | tee "$RUN/test.log"
+        nResult=${PIPESTATUS[0]}
+        sed -n 's/.*Failed: *\([0-9]*\), Passed: *\([0-9]*\).*/\2 passed, \1 failed/p' "$RUN/test.log" | tail -1
+        exit $nResult
         ;;
     *) echo "usage: bash site.sh start|stop|test" >&2; exit 2 ;;
 esac
