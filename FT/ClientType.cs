@@ -44,11 +44,11 @@ namespace FT.IPOBL
         /// </summary>
         public GenericResponse GetClientTypeMappedListForBondsBid(string sBondCode, string sClientType, int nCategory)
         {
-            string sMapping = " from bond_client_type b join app_category c on c.sbondcode = b.sbondcode"
-                + " and c.nappcategorycode = b.nappcategorycode join client_type t on t.sclienttypecode = b.sclienttypecode"
-                + " where b.sbondcode = @p0 and b.sclienttypecode = @p1 and (@p2 = -1 or b.nappcategorycode = @p2)";
             return DataAccess.GetResponse("ClientType.cs", "GetClientTypeMappedListForBondsBid", sConString,
-                    "select distinct c.nappcategorycode, c.sappcategorydesc" + sMapping + " order by c.nappcategorycode;"
+                "select distinct c.nappcategorycode, c.sappcategorydesc from bond_client_type b join app_category c"
+                + " on c.sbondcode = b.sbondcode and c.nappcategorycode = b.nappcategorycode"
+                + " where b.sbondcode = @p0 and b.sclienttypecode = @p1 and (@p2 = -1 or b.nappcategorycode = @p2)"
+                + " order by c.nappcategorycode;"
                 + " select sclienttypecode, sclienttypename from client_type where sclienttypecode = @p1",
                 sBondCode, sClientType ?? string.Empty, nCategory);
         }

@@ -9,7 +9,7 @@ namespace FT.IPOBL
         public static GenericResponse GetActivebanks(string sConString)
         {
             return DataAccess.GetResponse("IPOCommonMethods.cs", "GetActivebanks", sConString,
-                    "select sbankid, sbankname from bank where bactive order by sbankname");
+                "select sbankid, sbankname from bank where bactive order by sbankname");
         }
 
         /// <summary>

@@ -17,7 +17,7 @@ namespace FT.IPOBL
         public GenericResponse GetRegistrar(string sRegistrarAbbr, string sRegistrarName)
         {
             return DataAccess.GetResponse("Registrar.cs", "GetRegistrar", sConString,
-                    "select nregistrarid, sregistrarname from registrar where (@p0 = '' or sregistrarabbr = @p0)"
+                "select nregistrarid, sregistrarname from registrar where (@p0 = '' or sregistrarabbr = @p0)"
                 + " and (@p1 = '' or sregistrarname = @p1) order by nregistrarid",
                 sRegistrarAbbr, sRegistrarName);
         }
