@@ -65,7 +65,7 @@
             <td class="tdCaption"><asp:Literal ID="FTWebLiteral1" runat="server" Text="Application Number"></asp:Literal></td>
             <td><asp:TextBox ID="txtApplicationNo" runat="server" Enabled="false" MaxLength="16"></asp:TextBox>
                 <asp:RegularExpressionValidator ID="revApplicationNo" runat="server" ControlToValidate="txtApplicationNo" ValidationExpression="\d{1,16}"
-                    ErrorMessage="Application No should be numeric" Display="Dynamic" EnableClientScript="false"></asp:RegularExpressionValidator></td>
+                    ErrorMessage="Application No should be numeric" Display="Dynamic"></asp:RegularExpressionValidator></td>
         </tr>
         <tr>
             <td class="tdCaption">Category</td>
@@ -80,13 +80,13 @@
             <td class="tdCaption">Client Name</td>
             <td><asp:TextBox ID="txtClientName" runat="server" MaxLength="100"></asp:TextBox>
                 <asp:RegularExpressionValidator ID="revClientName" runat="server" ControlToValidate="txtClientName" ValidationExpression="[A-Za-z ]+"
-                    ErrorMessage="Client Name should have letters and spaces only" Display="Dynamic" EnableClientScript="false"></asp:RegularExpressionValidator></td>
+                    ErrorMessage="Client Name should have letters and spaces only" Display="Dynamic"></asp:RegularExpressionValidator></td>
             <td class="tdCaption">PAN No</td>
             <td><asp:TextBox ID="txtPanNo" runat="server" MaxLength="10"></asp:TextBox>
                 <asp:RequiredFieldValidator ID="rfvPanNo" runat="server" ControlToValidate="txtPanNo" ErrorMessage="Please enter PAN No"
-                    Display="Dynamic" EnableClientScript="false"></asp:RequiredFieldValidator>
+                    Display="Dynamic"></asp:RequiredFieldValidator>
                 <asp:RegularExpressionValidator ID="revPanNo" runat="server" ControlToValidate="txtPanNo" ValidationExpression="[A-Za-z]{5}\d{4}[A-Za-z]"
-                    ErrorMessage="Please enter valid PAN No" Display="None" EnableClientScript="false"></asp:RegularExpressionValidator></td>
+                    ErrorMessage="Please enter valid PAN No" Display="None"></asp:RegularExpressionValidator></td>
         </tr>
         <tr>
             <td class="tdCaption">Address</td>
@@ -232,14 +232,14 @@
             <td id="tdChequeNo" class="tdCaption">Cheque No</td>
             <td id="tdChequeNoData"><asp:TextBox ID="txtChequeNo" runat="server" MaxLength="6"></asp:TextBox>
                 <asp:RegularExpressionValidator ID="revChequeNo" runat="server" ControlToValidate="txtChequeNo" ValidationExpression="\d{6}"
-                    ErrorMessage="Cheque No should be 6 digits" Display="Dynamic" EnableClientScript="false"></asp:RegularExpressionValidator></td>
+                    ErrorMessage="Cheque No should be 6 digits" Display="Dynamic"></asp:RegularExpressionValidator></td>
             <td id="tdChequeDate" class="tdCaption">Cheque Date</td>
             <td id="tdChequeDateData"><uc:DateControl ID="txtChequeDate" runat="server" /></td>
         </tr>
         <tr>
             <td id="tdTxtMICRNo" runat="server"><span class="tdCaption">MICR No</span> <asp:TextBox ID="txtMICRNo" runat="server" MaxLength="9"></asp:TextBox>
                 <asp:RegularExpressionValidator ID="revMICRNo" runat="server" ControlToValidate="txtMICRNo" ValidationExpression="\d{9}"
-                    ErrorMessage="MICR No should be 9 digits" Display="Dynamic" EnableClientScript="false"></asp:RegularExpressionValidator></td>
+                    ErrorMessage="MICR No should be 9 digits" Display="Dynamic"></asp:RegularExpressionValidator></td>
             <td id="tdDrawnOnBank" runat="server" class="tdCaption">Drawn On Bank</td>
             <td id="tdDrawnOnBankdata" runat="server"><asp:DropDownList ID="ddlBank" runat="server"></asp:DropDownList></td>
         </tr>

@@ -65,6 +65,8 @@ namespace BondBid.Tests
             Assert.Contains("value=\"1\" checked=\"checked\"", objPage.Html);
             Assert.Equal(new[] { "Select", "HDFC Bank", "State Bank of India" }, objPage.Options("ddlBank"));
             Assert.Equal(new[] { "Retail Individual" }, objPage.Options("ddlClientType"));
+            // the field validators check in the browser before Bid posts
+            Assert.Matches(@"Page_Validators = +new Array\(.*'revClientName'.*'revChequeNo'", objPage.Html);
 
             // an admin without right 308 can't enter a walk-in; one with a group sees only that group
             Assert.True(WebFormsClient.Admin("ADMIN3").Open("NHAI2026").IsDisabled("chkWalkinClient"));

@@ -110,7 +110,7 @@ namespace BondBid.Tests
     }
 
     /// <summary>
-    /// Drives a WebForms site over HTTP as a browser would, with its own cookies.
+    /// Drives a WebForms site over HTTP as a desktop browser would, with its own cookies.
     /// </summary>
     public class WebFormsClient
     {
@@ -125,6 +125,7 @@ namespace BondBid.Tests
         {
             this.sBaseUrl = sBaseUrl;
             objHttp = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = false });
+            objHttp.DefaultRequestHeaders.UserAgent.ParseAdd("Mozilla/5.0 (X11; Linux x86_64) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/120.0.0.0 Safari/537.36");
             Get("/stubs/SignIn.aspx?UserId=" + sUserId + "&GroupId=" + sGroupId + "&ReturnUrl=/");
         }
 
