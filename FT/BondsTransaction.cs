@@ -134,8 +134,8 @@ namespace FT.IPOBL
                         {
                             arrBid[arrBid.Length - 1] = ApplicationNo;
                             ExecuteScalar(objCon, "update bid set sclientid = @p1, sgroupid = @p2, sclienttypecode = @p3, nappcategorycode = @p4,"
-                                + " sfirstname = @p5, slastname = @p6, span = @p7, saddress1 = @p8, sbrokercode = @p9, ssubbrokercode = @p10,"
-                                + " sdpid = @p11, sdpname = @p12, sbeneficiaryid = @p13, bodinuser = @p14, bmanualclient = @p15,"
+                                + " sfirstname = rtrim(@p5), slastname = @p6, span = @p7, saddress1 = @p8, sbrokercode = @p9, ssubbrokercode = @p10,"
+                                + " sdpid = @p11, sdpname = coalesce(nullif(@p12, ''), sdpname), sbeneficiaryid = @p13, bodinuser = @p14, bmanualclient = @p15,"
                                 + " bexternalapplication = @p16, npaymentmode = @p17, schequeno = @p18, smicrcode = @p19, schequebranch = @p20,"
                                 + " dtchequedate = @p21, spgreferenceno = @p22, ntotalamount = @p23, dtmodified = now()"
                                 + " where napplicationno = @p26 and sbondcode = @p0", arrBid);
@@ -160,7 +160,7 @@ namespace FT.IPOBL
                             ExecuteScalar(objCon, "insert into bid (sbondcode, sclientid, sgroupid, sclienttypecode, nappcategorycode, sfirstname,"
                                 + " slastname, span, saddress1, sbrokercode, ssubbrokercode, sdpid, sdpname, sbeneficiaryid, bodinuser, bmanualclient,"
                                 + " bexternalapplication, npaymentmode, schequeno, smicrcode, schequebranch, dtchequedate, spgreferenceno,"
-                                + " ntotalamount, senteredbyclientid, senteredbygroupid, napplicationno) values (@p0, @p1, @p2, @p3, @p4, @p5, @p6,"
+                                + " ntotalamount, senteredbyclientid, senteredbygroupid, napplicationno) values (@p0, @p1, @p2, @p3, @p4, rtrim(@p5), @p6,"
                                 + " @p7, @p8, @p9, @p10, @p11, @p12, @p13, @p14, @p15, @p16, @p17, @p18, @p19, @p20, @p21, @p22, @p23, @p24,"
                                 + " @p25, @p26)", arrBid);
                         }

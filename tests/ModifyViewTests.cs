@@ -43,8 +43,8 @@ namespace BondBid.Tests
 
             WebPage objResult = objClient.PostBack(objPage, "btnBid", true, ("txtNoOfBonds1", "15"), ("chkAgree", "on"));
             Assert.Matches(@"frmTransactionStatus\.aspx\?sStatus=Bond Bid successfully saved\. Application No 5000001&sBondCode=NHAI2026$", objResult.Location);
-            Assert.Equal("3|3500000.00|101:15,103:20", TestDb.Scalar("select concat_ws('|', (select count(*) from bid), ntotalamount,"
-                + " (select string_agg(nseriesid || ':' || nnoofbonds, ',' order by nseriesid) from bid_series s where s.napplicationno = b.napplicationno))"
+            Assert.Equal("3|3500000.00|101:15,103:20|HDFC Bank Ltd", TestDb.Scalar("select concat_ws('|', (select count(*) from bid), ntotalamount,"
+                + " (select string_agg(nseriesid || ':' || nnoofbonds, ',' order by nseriesid) from bid_series s where s.napplicationno = b.napplicationno), sdpname)"
                 + " from bid b where napplicationno = 5000001"));
         }
 
@@ -72,8 +72,8 @@ namespace BondBid.Tests
 
             WebPage objResult = objAdmin.PostBack(objWalkin, "btnBid", true, ("txtNoOfBonds1", "20"), ("chkAgree", "on"));
             Assert.Matches(@"Application No 9100001&sBondCode=NHAI2026$", objResult.Location);
-            Assert.Equal("t|12010900|1201090011112222|FGHIJ6789K|2000000.00|20", TestDb.Scalar("select concat_ws('|', bmanualclient, sdpid,"
-                + " sbeneficiaryid, span, ntotalamount, (select nnoofbonds from bid_series s where s.napplicationno = b.napplicationno))"
+            Assert.Equal("t|12010900|1201090011112222|FGHIJ6789K|2000000.00|20|Amit Verma", TestDb.Scalar("select concat_ws('|', bmanualclient, sdpid,"
+                + " sbeneficiaryid, span, ntotalamount, (select nnoofbonds from bid_series s where s.napplicationno = b.napplicationno), sfirstname)"
                 + " from bid b where napplicationno = 9100001"));
         }
 
