@@ -13,10 +13,10 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
 {
     #region "Declarations"
     
-    public static string TITLE_BIDTRANSACTION;
-    public static string strDPBenefLabel1;
-    public static string strDPBenefLabel2;
-    protected static string strTNCUrl = "";
+    public string TITLE_BIDTRANSACTION { get { return (string)ViewState["TITLE_BIDTRANSACTION"]; } set { ViewState["TITLE_BIDTRANSACTION"] = value; } }
+    public string strDPBenefLabel1;
+    public string strDPBenefLabel2;
+    protected string strTNCUrl { get { return (string)ViewState["strTNCUrl"] ?? ""; } set { ViewState["strTNCUrl"] = value; } }
 
     private const string BENEFICIARY_ID = "Beneficiary Id";
     private const string DP_ID = "DP Id";
@@ -404,7 +404,6 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
                    
                 }
 
-                dtGridView.Rows.Add(dtgNewRow);
                 gvCatSeriesDetails.DataSource = dtGridView;
                 gvCatSeriesDetails.DataBind();
             }
@@ -807,7 +806,7 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
 
                 if (!chkWalkinClient.Checked)
                 {
-                    if (hidClientType.Value != string.Empty && ddlClientType.Items.Contains(new ListItem(hidClientType.Value, hidClientType.Value)))
+                    if (hidClientType.Value != string.Empty && ddlClientType.Items.FindByValue(hidClientType.Value) != null)
                     {
                         ddlClientType.SelectedValue = hidClientType.Value;
                     }
@@ -839,7 +838,7 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
             if (!chkWalkinClient.Checked)
             {
                 if (hidClientType.Value != string.Empty 
-                    && ddlClientType.Items.Contains(new ListItem(hidClientType.Value, hidClientType.Value)))
+                    && ddlClientType.Items.FindByValue(hidClientType.Value) != null)
                 {
                     ddlClientType.SelectedValue = hidClientType.Value;
                 }
@@ -1714,7 +1713,7 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
                 }
             }
 
-            if (sErrorMessage.Length > 0)
+            if (sErrorMessage.Length > 0 || !bStatus || !bPaymentValid || !bSupplementaryValid)
             {
                 args.IsValid = false;
                 ShowCustomizedErrorMessage(sErrorMessage, Page, GetType());
@@ -2582,7 +2581,7 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
                     string StrValue = date;
                     if (DateTime.TryParse(StrValue, out temp))
                     {
-                        e.Row.Cells[2].Text = temp.ToString("dd/MM/yyyy HH:mm:ss") + " AM";
+                        e.Row.Cells[2].Text = temp.ToString("dd/MM/yyyy hh:mm:ss tt", System.Globalization.CultureInfo.InvariantCulture);
                     }
                 }
                 if (!(e.Row.Cells[1].Text == "&nbsp;") && !(e.Row.Cells[1].Text == string.Empty)
@@ -2595,7 +2594,7 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
                     string StrValue = date;
                     if (DateTime.TryParse(StrValue, out temp))
                     {
-                        e.Row.Cells[1].Text = temp.ToString("dd/MM/yyyy HH:mm:ss") + " AM";
+                        e.Row.Cells[1].Text = temp.ToString("dd/MM/yyyy hh:mm:ss tt", System.Globalization.CultureInfo.InvariantCulture);
                     }
                 }
             }
@@ -2618,7 +2617,7 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
                 string StrValue = date;
                 if (DateTime.TryParse(StrValue, out temp))
                 {
-                    e.Row.Cells[8].Text = temp.ToString("dd/MM/yyyy HH:mm:ss") + " AM";
+                    e.Row.Cells[8].Text = temp.ToString("dd/MM/yyyy hh:mm:ss tt", System.Globalization.CultureInfo.InvariantCulture);
                 }
 
                  dt = Convert.ToDateTime(e.Row.Cells[7].Text);
@@ -2628,7 +2627,7 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
                 StrValue = date;
                 if (DateTime.TryParse(StrValue, out temp))
                 {
-                    e.Row.Cells[7].Text = temp.ToString("dd/MM/yyyy HH:mm:ss") + " AM";
+                    e.Row.Cells[7].Text = temp.ToString("dd/MM/yyyy hh:mm:ss tt", System.Globalization.CultureInfo.InvariantCulture);
                 }
             }
         }

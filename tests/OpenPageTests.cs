@@ -22,8 +22,8 @@ namespace BondBid.Tests
             Assert.Equal("961234", objPage.Text("lblBSECode"));
             Assert.Contains("Kamala Mills", objPage.Html);
             // categories grid and category-by-series grid show formatted dates
-            Assert.Matches(@"<td>Retail Individual Investors</td><td>\d\d/\d\d/\d{4} \d\d:\d\d:\d\d AM</td>", objPage.Html);
-            Assert.Matches(@"<td>RII</td><td>7.35</td><td>7.50</td><td>7.60</td>(<td>&nbsp;</td>){3}<td>\d\d/\d\d/\d{4} \d\d:\d\d:\d\d AM</td>", objPage.Html);
+            Assert.Matches(@"<td>Retail Individual Investors</td><td>\d\d/\d\d/\d{4} \d\d:\d\d:\d\d [AP]M</td>", objPage.Html);
+            Assert.Matches(@"<td>RII</td><td>7.35</td><td>7.50</td><td>7.60</td>(<td>&nbsp;</td>){3}<td>\d\d/\d\d/\d{4} \d\d:\d\d:\d\d [AP]M</td>", objPage.Html);
             // series table: names, face value, maturity, categories, buy-back only for the buy-back series
             Assert.Matches("<td>Series I</td><td>Series II</td><td>Series III</td>", objPage.Html);
             Assert.Contains("<td>RII,HNI,NII,QIB</td><td>RII,HNI</td><td>RII</td>", objPage.Html);
@@ -49,10 +49,16 @@ namespace BondBid.Tests
         [Fact]
         public void BondWithoutOwnTermsShowsGenericTerms()
         {
-            WebPage objPage = WebFormsClient.Client().Open("REC2026");
+            WebFormsClient objFirst = WebFormsClient.Client();
+            WebPage objFirstPage = objFirst.Open("NHAI2026");
+            WebPage objPage = WebFormsClient.Client().Open("REC2026", "BidMode=2&ApplicationNo=123");
 
             Assert.Contains("General Terms and Conditions for Bond Bids", objPage.Html);
             Assert.DoesNotContain("NHAI Tax Free Bonds 2026 - Terms and Conditions", objPage.Html);
+            // a user who opened another bond keeps its title and terms on postback
+            objFirstPage = objFirst.PostBack(objFirstPage, "btnBid", true);
+            Assert.Contains("Bond Bid Entry - New Bid", objFirstPage.Html);
+            Assert.Contains("NHAI Tax Free Bonds 2026 - Terms and Conditions", objFirstPage.Html);
         }
 
         [Fact]

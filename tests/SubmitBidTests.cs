@@ -38,7 +38,10 @@ namespace BondBid.Tests
         public void ClientBidsInTwoSeriesWithFunds()
         {
             WebFormsClient objClient = WebFormsClient.Client();
-            WebPage objResult = objClient.PostBack(objClient.Open("NHAI2026"), "btnBid", true,
+            // a change of category and back keeps the client's own type
+            WebPage objPage = objClient.PostBack(objClient.Open("NHAI2026"), "ddlIPOCategory", false, ("ddlIPOCategory", "3"));
+            objPage = objClient.PostBack(objPage, "ddlIPOCategory", false, ("ddlIPOCategory", "1"));
+            WebPage objResult = objClient.PostBack(objPage, "btnBid", true,
                 ("txtNoOfBonds1", "10"), ("txtNoOfBonds3", "20"), ("chkBuyBack3", "on"), Agree);
 
             AssertSaved(objResult);
@@ -105,6 +108,9 @@ namespace BondBid.Tests
             Assert.Contains("Please enter Cheque No", objCheque.Messages);
             Assert.Contains("Please enter Cheque Date", objCheque.Messages);
             Assert.Contains("Please select cheque drawn bank", objCheque.Messages);
+            objAdmin.PostBack(AdminWithClient(objAdmin, "C1001"), "btnBid", true, ("txtNoOfBonds1", "10"), ("rblPaymentMode", "2"),
+                ("txtChequeNo", "12345"), ("txtChequeDate$txtDate", "10-12-2026"), ("ddlBank", "B01"), Agree);
+            Assert.Equal(0, BidCount());
 
             TestDb.Execute("insert into bid (napplicationno, sbondcode, sclienttypecode, nappcategorycode, npaymentmode, ntotalamount)"
                 + " values (9000001, 'REC2026', 'RI', 1, 1, 0)");
