@@ -64,19 +64,19 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
 
             if (Request.QueryString.Count > 0)
             {
-                sBondCode = Request.QueryString["BondCode"].ToString().Trim();              
-                sBidMode = Request.QueryString["BidMode"].ToString().Trim();
+                sBondCode = Request.QueryString["BondCode"].Trim();              
+                sBidMode = Request.QueryString["BidMode"].Trim();
 
                 if (Request.QueryString["Page"] != null)
                 {
-                    hdPage.Value = Request.QueryString["Page"].ToString().Trim();
+                    hdPage.Value = Request.QueryString["Page"].Trim();
                 }
 
                 BindCategory(sBondCode);
                 sApplicationNo = "";
                 if (sBidMode == "2" || sBidMode == "3")
                 {
-                    sApplicationNo = Request.QueryString["ApplicationNo"].ToString().Trim();
+                    sApplicationNo = Request.QueryString["ApplicationNo"].Trim();
                     hdnApplicationNo.Value = sApplicationNo;    
                 }
 
@@ -88,13 +88,13 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
                     chkWalkinClient.Focus(); 
                 }           
                 CreateSeriesTable(sBondCode);
-                if (sBidMode == (1).ToString())
+                if (sBidMode == "1")
                 {
                     TITLE_BIDTRANSACTION = "Bond Bid Entry - New Bid";
                     btnClear.Visible = true;
                     chkWalkinClient.Focus();
                 }
-                else if (sBidMode == (2).ToString())
+                else if (sBidMode == "2")
                 {
                     TITLE_BIDTRANSACTION = "Bond Bid Entry - Modify Bid";
                     btnClear.Visible = false;
@@ -123,7 +123,7 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
 
                     tbClientId.Visible = true;
                     ClientIdSearchUC.BindGroupId();
-                    if (sBidMode != (1).ToString())
+                    if (sBidMode != "1")
                     {
                         EnableClientId(false);
                         chkWalkinClient.Enabled = false;
@@ -146,14 +146,14 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
                     ddlBeneficiaryId.Focus();
                 }
 
-                if (hdnBidMode.Value == (1).ToString())
+                if (hdnBidMode.Value == "1")
                 {
                     EnableDisableFields();
                 }
 
                 else
                 {
-                    sApplicationNo = Request.QueryString["ApplicationNo"].ToString().Trim();
+                    sApplicationNo = Request.QueryString["ApplicationNo"].Trim();
                     hdnApplicationNo.Value = sApplicationNo;
                     GetBidDetails(sBondCode, sApplicationNo, sBidMode);
                 }
@@ -729,7 +729,7 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
             }
             else
             {
-                string sbondCode = Request.QueryString["BondCode"].ToString().Trim();
+                string sbondCode = Request.QueryString["BondCode"].Trim();
 
                 string sClientId = ClientIdSearchUC.ClientId;
                 string sGroupId = ClientIdSearchUC.GroupId;
@@ -1092,8 +1092,8 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
                 string strStartDateTime = IPOCommonMethods.GetNormalDate(StartDateTime);
                 string strEndDateTime = IPOCommonMethods.GetNormalDate(EndDateTime);
 
-                lblCatStartDateTime.Text = "Start Date & Time : " + strStartDateTime.ToString();
-                lblCatEndDateTime.Text = "End Date & Time : " + strEndDateTime.ToString();
+                lblCatStartDateTime.Text = "Start Date & Time : " + strStartDateTime;
+                lblCatEndDateTime.Text = "End Date & Time : " + strEndDateTime;
             }
 
             if (objResp.ResponseDataset.Tables[0].Rows.Count > 0)
@@ -1236,7 +1236,7 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
                         txtBeneficiaryId.Text = objBidTransaction.User.DPId + objBidTransaction.User.BeneficiaryId;
                     }                   
                     
-                    rblPaymentMode.SelectedValue = (2).ToString();
+                    rblPaymentMode.SelectedValue = "2";
                     txtApplicationNo.Text = hdnApplicationNo.Value;
                     hdnWalkinClient.Value = "Y";
 
@@ -1327,7 +1327,7 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
                 }
                 if (!GenericConfigManager.IsAdminUser)
                 {
-                    rblPaymentMode.SelectedValue = (1).ToString();
+                    rblPaymentMode.SelectedValue = "1";
                 }
 
                 double dInvAmount = 0;
@@ -1360,7 +1360,7 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
                 lblTotalInvAmountData.Text = dInvAmount.ToString("0.00");
                 DisableAllFields();
 
-                if (strBidMode == (3).ToString())
+                if (strBidMode == "3")
                 {
                     DisablePageControls(this.Page);
                 }
@@ -1416,7 +1416,7 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
 
             btnBack.Enabled = true;
             btnBid.Enabled = false;            
-            if (rblPaymentMode.SelectedValue == (2).ToString())
+            if (rblPaymentMode.SelectedValue == "2")
             {
                 txtChequeDate.Enabled = "N";
             }
@@ -1468,7 +1468,7 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
 
         try
         {
-            string sbondCode = Request.QueryString["BondCode"].ToString().Trim();
+            string sbondCode = Request.QueryString["BondCode"].Trim();
             
             if (GenericConfigManager.IsAdminUser)
             {
@@ -1523,8 +1523,6 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
 
             if (objResp.ResponseDataset != null)
             {
-                string sClientType = string.Empty;
-
                 if (objResp.ResponseDataset.Tables[0].Rows.Count > 0)
                 {
                     bCheckStatus = true;
@@ -1649,7 +1647,7 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
             bool bStatus = true;
             lblErrorMsg.Text = string.Empty;
 
-            if (hdnBidMode.Value == (1).ToString())
+            if (hdnBidMode.Value == "1")
             {
                 bStatus = ValidateUserDetails(ref sErrorMessage);
             }
@@ -1997,10 +1995,8 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
             {
                 GenericResponse objResp = new GenericResponse();
                 objResp.ResponseStatus = true;
-                int MinLot = Convert.ToInt32(lblMinLot.Text);
-                int MutipleOf = Convert.ToInt32(lblMultipleOf.Text);
 
-                if (hdnBidMode.Value == (1).ToString())
+                if (hdnBidMode.Value == "1")
                 {
                     BondsTransaction objBidTransaction = new BondsTransaction(SessionManager.GetLoggedinUser.UserInfo.IPOWEBConString);
                     
@@ -2239,7 +2235,7 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
                             lblErrorMsg.Text = string.Empty;
                             ShowCustomizedErrorMessage(objResp.Messages[0], Page, GetType());
                             string sErrorMessage = objResp.Messages[0];
-                            if (sErrorMessage == MsgManager.GetMsgCodeValue("IPO26").ToString())
+                            if (sErrorMessage == MsgManager.GetMsgCodeValue("IPO26"))
                             {
                                 Session["BondValidated"] = true;
                                 bValidated = true;
@@ -2252,7 +2248,7 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
                         }
                     }
                 }
-                else if (hdnBidMode.Value == (2).ToString())
+                else if (hdnBidMode.Value == "2")
                 {
                     BondsTransaction objBidTransaction = new BondsTransaction(SessionManager.GetLoggedinUser.UserInfo.IPOWEBConString);
                    
@@ -2329,7 +2325,7 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
 
                     objBidTransaction.BondCode = hdnBondCode.Value;
                     objBidTransaction.ApplicationNo = Convert.ToInt64(hdnApplicationNo.Value);
-                    objBidTransaction.BidMode = (2);
+                    objBidTransaction.BidMode = 2;
                     List<BondsBidSeries> objSeriesList = new List<BondsBidSeries>();
                     double nTotalInvAmt = 0;
 
@@ -2432,7 +2428,7 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
                         lblErrorMsg.Text = string.Empty;
                         ShowCustomizedErrorMessage(objResp.Messages[0], Page, GetType());
                         string sErrorMessage = objResp.Messages[0];
-                        if (sErrorMessage == MsgManager.GetMsgCodeValue("IPO26").ToString())
+                        if (sErrorMessage == MsgManager.GetMsgCodeValue("IPO26"))
                         {
                             Session["BondValidated"] = true;
                             bValidated = true;
@@ -2461,7 +2457,7 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
         {
             Response.Redirect("frmLandingPage.aspx", false);
         }
-        else if (hdnBidMode.Value == (1).ToString()) //New Mode
+        else if (hdnBidMode.Value == "1") //New Mode
         {
             Response.Redirect("frmBondList.aspx?InstType=Bond", false);
         }
@@ -2472,9 +2468,9 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
     }
     protected void btnClear_Click(object sender, EventArgs e)
     {
-        string sbondCode = Request.QueryString["BondCode"].ToString().Trim();
+        string sbondCode = Request.QueryString["BondCode"].Trim();
        
-            Response.Redirect("frmBondBidTransactionNew.aspx?BondCode=" + sbondCode + "&BidMode=" + (1).ToString() , false);
+            Response.Redirect("frmBondBidTransactionNew.aspx?BondCode=" + sbondCode + "&BidMode=1", false);
        
     }
     private void BindDPId(string strDPId, string strDPName)
@@ -2578,8 +2574,7 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
                     // This will give me date and time in string format
                     string date = dt.ToString();
                     DateTime temp;
-                    string StrValue = date;
-                    if (DateTime.TryParse(StrValue, out temp))
+                    if (DateTime.TryParse(date, out temp))
                     {
                         e.Row.Cells[2].Text = temp.ToString("dd/MM/yyyy hh:mm:ss tt", System.Globalization.CultureInfo.InvariantCulture);
                     }
@@ -2591,8 +2586,7 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
                     // This will give me date and time in string format
                     string date = dt.ToString();
                     DateTime temp;
-                    string StrValue = date;
-                    if (DateTime.TryParse(StrValue, out temp))
+                    if (DateTime.TryParse(date, out temp))
                     {
                         e.Row.Cells[1].Text = temp.ToString("dd/MM/yyyy hh:mm:ss tt", System.Globalization.CultureInfo.InvariantCulture);
                     }
@@ -2614,8 +2608,7 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
                 // This will give me date and time in string format
                 string date = dt.ToString();
                 DateTime temp;
-                string StrValue = date;
-                if (DateTime.TryParse(StrValue, out temp))
+                if (DateTime.TryParse(date, out temp))
                 {
                     e.Row.Cells[8].Text = temp.ToString("dd/MM/yyyy hh:mm:ss tt", System.Globalization.CultureInfo.InvariantCulture);
                 }
@@ -2624,8 +2617,7 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
                 // This will give me date and time in string format
                  date = dt.ToString();
                 
-                StrValue = date;
-                if (DateTime.TryParse(StrValue, out temp))
+                if (DateTime.TryParse(date, out temp))
                 {
                     e.Row.Cells[7].Text = temp.ToString("dd/MM/yyyy hh:mm:ss tt", System.Globalization.CultureInfo.InvariantCulture);
                 }
