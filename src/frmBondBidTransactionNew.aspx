@@ -62,7 +62,7 @@
     <table>
         <tr>
             <td><asp:CheckBox ID="chkExternalApp" runat="server" Text="External Application" AutoPostBack="true" OnCheckedChanged="ExternalApplication_CheckChanged" /></td>
-            <td class="tdCaption"><asp:Literal ID="FTWebLiteral1" runat="server" Text="Application Number"></asp:Literal></td>
+            <td class="tdCaption"><asp:Literal ID="litApplicationNo" runat="server" Text="Application Number"></asp:Literal></td>
             <td><asp:TextBox ID="txtApplicationNo" runat="server" Enabled="false" MaxLength="16"></asp:TextBox>
                 <asp:RegularExpressionValidator ID="revApplicationNo" runat="server" ControlToValidate="txtApplicationNo" ValidationExpression="\d{1,16}"
                     ErrorMessage="Application No should be numeric" Display="Dynamic"></asp:RegularExpressionValidator></td>

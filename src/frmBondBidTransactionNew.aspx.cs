@@ -681,8 +681,7 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
                                         txtNoOfBonds.Enabled = false;
                                         txtNoOfBonds.CssClass = "txtboxSizeNormalDis";
 
-                                        Label lblseriestotalamount = (Label)tblseries.Rows[15].Cells[iCell].FindControl(tblseries.Rows[15].Cells[iCell].Controls[0].ID);
-                                        lblseriestotalamount.Text = "0.0";
+                                        lblSeriesTotalAmount.Text = "0.0";
                                     }
                                     else if (tblseries.Rows[iRow].Cells[iCell].Controls[0].ID.StartsWith("chk"))
                                     {
@@ -1207,11 +1206,11 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
                     
                     if (!objBidTransaction.ExternalApplication)
                     {
-                        FTWebLiteral1.Text = "Application Number";
+                        litApplicationNo.Text = "Application Number";
                     }
                     else
                     {
-                        FTWebLiteral1.Text = "External Application Number";
+                        litApplicationNo.Text = "External Application Number";
                     }
                     
                 }
@@ -2101,15 +2100,15 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
                     for (int iCell = 1; iCell < nSeries; iCell++)
                     {
                         TextBox txtNoOfBonds = (TextBox)tblseries.Rows[14].Cells[iCell].FindControl(tblseries.Rows[14].Cells[iCell].Controls[0].ID);
-                        string nNoOfBonds = txtNoOfBonds.Text;
+                        string sNoOfBonds = txtNoOfBonds.Text;
                         double dFaceValueBonds = Convert.ToDouble(tblseries.Rows[3].Cells[iCell].InnerText);
-                        if (!string.IsNullOrEmpty(nNoOfBonds))
+                        if (!string.IsNullOrEmpty(sNoOfBonds))
                         {
                             BondsBidSeries objBidSeries = new BondsBidSeries();
                             objBidSeries.SeriesName = tblseries.Rows[1].Cells[iCell].InnerText;
                             //Bug Fixed -NoOfBonds not passes in begining element so series name is jumbled so pass both seriesname and
                             // no on the sae index.                        
-                            objBidSeries.NoOfBonds = Convert.ToInt32(nNoOfBonds);
+                            objBidSeries.NoOfBonds = Convert.ToInt32(sNoOfBonds);
                             CheckBox chkSeries = (CheckBox)tblseries.Rows[11].Cells[iCell].FindControl(tblseries.Rows[11].Cells[iCell].Controls[0].ID);
                                 if (chkSeries.Checked)
                                 {
@@ -2119,13 +2118,13 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
                                 {
                                     objBidSeries.BuyBackFacility = "N";                                    
                                 }
-                            objBidSeries.SeriesTotalAmount = (Convert.ToInt32(nNoOfBonds) * dFaceValueBonds);
+                            objBidSeries.SeriesTotalAmount = (Convert.ToInt32(sNoOfBonds) * dFaceValueBonds);
                             objBidSeries.RevisionNo = 0;
                             objBidSeries.SeriesId = Convert.ToInt32(tblseries.Rows[0].Cells[iCell].InnerText);
                             objSeriesList.Add(objBidSeries);
                             Label lblseriestotalamount = (Label)tblseries.Rows[15].Cells[iCell].FindControl(tblseries.Rows[15].Cells[iCell].Controls[0].ID);
-                            lblseriestotalamount.Text =Convert .ToString( Convert.ToInt32(nNoOfBonds) * dFaceValueBonds);
-                            nTotalInvAmt = nTotalInvAmt + (Convert.ToInt32(nNoOfBonds) * dFaceValueBonds);
+                            lblseriestotalamount.Text =Convert .ToString( Convert.ToInt32(sNoOfBonds) * dFaceValueBonds);
+                            nTotalInvAmt = nTotalInvAmt + (Convert.ToInt32(sNoOfBonds) * dFaceValueBonds);
                         }
                     }
                     hdnTotalInvAmt.Value = nTotalInvAmt.ToString();
@@ -2333,16 +2332,16 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
                     {
 
                         TextBox txtNoOfBonds = (TextBox)tblseries.Rows[14].Cells[iCell].FindControl(tblseries.Rows[14].Cells[iCell].Controls[0].ID);
-                        string nNoOfBonds = txtNoOfBonds.Text;
+                        string sNoOfBonds = txtNoOfBonds.Text;
                         double  dFaceValueBonds= Convert.ToDouble (tblseries .Rows[3].Cells[iCell].InnerText );
                         
-                        if (!string.IsNullOrEmpty(nNoOfBonds))
+                        if (!string.IsNullOrEmpty(sNoOfBonds))
                         {
                             BondsBidSeries objBidSeries = new BondsBidSeries();
                             objBidSeries.SeriesName = tblseries.Rows[1].Cells[iCell].InnerText;
                             //Bug Fixed -NoOfBonds not passes in begining element so series name is jumbled so pass both seriesname and
                             // no on the sae index.                        
-                            objBidSeries.NoOfBonds = Convert.ToInt32(nNoOfBonds);
+                            objBidSeries.NoOfBonds = Convert.ToInt32(sNoOfBonds);
                             CheckBox chkSeries = (CheckBox)tblseries.Rows[11].Cells[iCell].FindControl(tblseries.Rows[11].Cells[iCell].Controls[0].ID);
                             if (chkSeries.Checked)
                             {
@@ -2352,13 +2351,13 @@ public partial class Bond_frmBondBidTransaction : FT.BasePage
                             {
                                 objBidSeries.BuyBackFacility = "N";
                             }
-                            objBidSeries.SeriesTotalAmount = (Convert.ToInt32(nNoOfBonds) * dFaceValueBonds);
+                            objBidSeries.SeriesTotalAmount = (Convert.ToInt32(sNoOfBonds) * dFaceValueBonds);
                             objBidSeries.RevisionNo = 0;
                             objBidSeries.SeriesId = Convert.ToInt32(tblseries.Rows[0].Cells[iCell].InnerText);
                             objSeriesList.Add(objBidSeries);
                             Label lblseriestotalamount = (Label)tblseries.Rows[15].Cells[iCell].FindControl(tblseries.Rows[15].Cells[iCell].Controls[0].ID);
-                            lblseriestotalamount.Text = Convert.ToString(Convert.ToInt32(nNoOfBonds) * dFaceValueBonds);
-                            nTotalInvAmt = nTotalInvAmt + (Convert.ToInt32(nNoOfBonds) * dFaceValueBonds);
+                            lblseriestotalamount.Text = Convert.ToString(Convert.ToInt32(sNoOfBonds) * dFaceValueBonds);
+                            nTotalInvAmt = nTotalInvAmt + (Convert.ToInt32(sNoOfBonds) * dFaceValueBonds);
                         }
                     }
                     hdnTotalInvAmt.Value = nTotalInvAmt.ToString();
